@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace QrMenuEntegrasyon
+{
+    public partial class App : Application
+    {
+    }
+}

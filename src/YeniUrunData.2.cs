@@ -1,0 +1,16 @@
+namespace QrMenuEntegrasyon
+{
+    internal class YeniUrunData
+    {
+        public string KategoriAdi { get; set; }
+        public string UrunAdi { get; set; }
+        public string SatisFiyati { get; set; }
+        public string Aciklama { get; set; }
+        public string SefimID { get; set; }
+        public string Choice1ID { get; set; }
+        public string Choice2ID { get; set; }
+        public string OptionID { get; set; }
+        public bool AciklamaChoice { get; set; }
+        public bool AciklamaOption { get; set; }
+    }
+}
