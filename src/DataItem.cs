@@ -3,6 +3,8 @@ namespace QrMenuEntegrasyon
     /// <summary>
     /// One row pairing a point-of-sale product with a QR menu product, holding the ids on each
     /// side.
+    /// One mapping row. Its property names are both the grid binding paths and the JSON fields sent
+    /// to the mapping endpoint.
     /// </summary>
     internal class DataItem
     {
