@@ -206,7 +206,7 @@ namespace QrMenuEntegrasyon
                     RichTextBox1.AppendText("Şefim ürünleri alınıyor...");
 
                     string connectionString = File.ReadAllText(ConfigDirectory);
-                    SqlConnection conn      = new SqlConnection(connectionString);
+                    using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
 
                     // DISTINCT gives one combo entry per product group. The
@@ -506,7 +506,7 @@ namespace QrMenuEntegrasyon
                     RichTextBox1.AppendText("Şefim ürünleri hazırlanıyor...");
 
                     string connectionString = File.ReadAllText(ConfigDirectory);
-                    SqlConnection conn = new SqlConnection(connectionString);
+                    using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
                     SqlCommand cmd           = new SqlCommand(sefimQuery, conn);
                     SqlDataReader reader     = await cmd.ExecuteReaderAsync();
@@ -560,7 +560,7 @@ namespace QrMenuEntegrasyon
                     RichTextBox1.AppendText("Şefim ürünleri hazırlanıyor...");
 
                     string connectionString = File.ReadAllText(ConfigDirectory);
-                    SqlConnection conn = new SqlConnection(connectionString);
+                    using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
 
                     SqlCommand    cmd       = new SqlCommand(sefimQuery, conn);
@@ -951,7 +951,7 @@ namespace QrMenuEntegrasyon
                     TekLog.AppendText("Ürün aranıyor...");
 
                     string connectionString = File.ReadAllText(ConfigDirectory);
-                    SqlConnection conn = new SqlConnection(connectionString);
+                    using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
 
                     var QueryText = Properties.Resources.YeniUrunQuery;
@@ -1076,7 +1076,7 @@ namespace QrMenuEntegrasyon
                     YeniTextBox.AppendText("Şefim ürünleri alınıyor...");
 
                     string connectionString = File.ReadAllText(ConfigDirectory);
-                    SqlConnection conn      = new SqlConnection(connectionString);
+                    using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
 
                     var QueryText    = Properties.Resources.YeniUrunQuery;
