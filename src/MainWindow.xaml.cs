@@ -268,7 +268,7 @@ namespace QrMenuEntegrasyon
             }
             catch (Exception ex)
             {
-                RichTextBox1.AppendText(ex.Message.ToString()  + "\n");
+                RichTextBox1.AppendText(ex.Message + "\n");
             }
         }
 
@@ -446,7 +446,7 @@ namespace QrMenuEntegrasyon
 
                             foreach (ComboData item in QrUrunCombo.Items)
                             {
-                                if (item.Id.ToString() == Urun["UrunID"].ToString())
+                                if (item.Id == Urun["UrunID"].ToString())
                                 {
                                     // Removing inside foreach is safe here only because the loop
                                     // breaks right after it.
@@ -518,7 +518,7 @@ namespace QrMenuEntegrasyon
 
                     // With 1200 rows, the batches hold 500, 500 and 200 rows. Zero rows produce no
                     // batches and no request.
-                    foreach (DataTable dt in SplitTable(dataTable,(int)500))
+                    foreach (DataTable dt in SplitTable(dataTable,500))
                     {
                         var obj         = new { Table = dt };
                         var JSONString  = JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.Indented);
@@ -571,7 +571,7 @@ namespace QrMenuEntegrasyon
                     cmd.Cancel();
                     conn.Close();
 
-                    foreach (DataTable dt in SplitTable(dataTable, (int)500))
+                    foreach (DataTable dt in SplitTable(dataTable, 500))
                     {
                         var obj         = new { Table = dt };
                         var JSONString  = JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.Indented);
@@ -612,7 +612,7 @@ namespace QrMenuEntegrasyon
             {
                 if (SefimUrunCombo.SelectedItem != null && QrUrunCombo.SelectedItem != null)
                 {
-                    string SefimUrunAdi = SefimUrunCombo.Text.ToString();
+                    string SefimUrunAdi = SefimUrunCombo.Text;
                     if(SefimChoice1Combo.Text.Length > 0)
                     {
                         SefimUrunAdi += "." + SefimChoice1Combo.Text;
@@ -628,7 +628,7 @@ namespace QrMenuEntegrasyon
 
                     DataGrid1.Items.Add(new DataItem() {
                         SefimUrun      = SefimUrunAdi,
-                        QrUrun         = QrUrunCombo.Text.ToString(),
+                        QrUrun         = QrUrunCombo.Text,
                         SefimID        = SefimUrunCombo.SelectedValue.ToString(),
                         Choice1ID      = SefimChoice1Combo.SelectedValue == null ? "0" : (string)SefimChoice1Combo.SelectedValue,
                         Choice2ID      = SefimChoice2Combo.SelectedValue == null ? "0" : (string)SefimChoice2Combo.SelectedValue,
@@ -957,7 +957,7 @@ namespace QrMenuEntegrasyon
                     var QueryText = Properties.Resources.YeniUrunQuery;
                     // Each digit is "1" when its checkbox is unchecked and "0" when it is checked
                     // or indeterminate. For example, with only Choice1 checked, Kosul is '011'.
-                    QueryText += " WHERE Kosul='" + (TekChoice1.IsChecked.ToString() == "False" ? "1" : "0") + (TekChoice2.IsChecked.ToString() == "False" ? "1" : "0") + (TekOptions.IsChecked.ToString() == "False" ? "1" : "0") + "'"+ " AND UrunAdi LIKE @UrunAdi ORDER BY KategoriAdi,UrunAdi";
+                    QueryText += " WHERE Kosul='" + (TekChoice1.IsChecked == false ? "1" : "0") + (TekChoice2.IsChecked == false ? "1" : "0") + (TekOptions.IsChecked == false ? "1" : "0") + "'"+ " AND UrunAdi LIKE @UrunAdi ORDER BY KategoriAdi,UrunAdi";
 
                     SqlCommand cmd = new SqlCommand(QueryText, conn);
                     cmd.Parameters.AddWithValue("@UrunAdi", "%" + TekUrunAdi.Text.Trim() + "%");
@@ -1034,7 +1034,7 @@ namespace QrMenuEntegrasyon
 
                 // ItemsSource is the List of YeniUrunData that TekAra set. SplitList casts every
                 // item to that type.
-                foreach (var dt in SplitList(TekDataGrid.ItemsSource,(int)500))
+                foreach (var dt in SplitList(TekDataGrid.ItemsSource,500))
                 {
                     var obj = new { Table = dt };
 
@@ -1081,9 +1081,9 @@ namespace QrMenuEntegrasyon
 
                     var QueryText    = Properties.Resources.YeniUrunQuery;
                     QueryText       += " WHERE Kosul='"
-                                       +(YeniChoice1CheckBox.IsChecked.ToString()== "False" ? "1":"0")
-                                       +(YeniChoice2CheckBox.IsChecked.ToString()== "False" ? "1":"0")
-                                       +(YeniOptionCheckBox.IsChecked.ToString() ==  "False" ? "1":"0")
+                                       +(YeniChoice1CheckBox.IsChecked == false ? "1":"0")
+                                       +(YeniChoice2CheckBox.IsChecked == false ? "1":"0")
+                                       +(YeniOptionCheckBox.IsChecked == false ? "1":"0")
                                        +"'"
                                        +" ORDER BY KategoriAdi,UrunAdi";
 
@@ -1160,7 +1160,7 @@ namespace QrMenuEntegrasyon
                     return;
                 }
 
-                foreach (var dt in SplitList(YeniDataGrid.Items, (int)500))
+                foreach (var dt in SplitList(YeniDataGrid.Items, 500))
                 {
                     var obj = new { Table = dt };
 
@@ -1253,9 +1253,8 @@ namespace QrMenuEntegrasyon
             {
                 var newRow = clone.NewRow();
                 newRow["Aciklama"]      = urun.Aciklama;
-                // A bool's ToString is "True" or "False", so this maps true to 1 and false to 0.
-                newRow["AciklamaChoice"] = urun.AciklamaChoice.ToString().ToLower().Equals("true") ? 1:0;
-                newRow["AciklamaOption"] = urun.AciklamaOption.ToString().ToLower().Equals("true") ? 1:0;
+                newRow["AciklamaChoice"] = urun.AciklamaChoice ? 1:0;
+                newRow["AciklamaOption"] = urun.AciklamaOption ? 1:0;
                 newRow["Choice1ID"]     = urun.Choice1ID;
                 newRow["Choice2ID"]     = urun.Choice2ID;
                 newRow["KategoriAdi"]   = urun.KategoriAdi;
