@@ -200,12 +200,12 @@ namespace QrMenuEntegrasyon
         {
             try
             {
-                string ConfigDirectory =  AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
-                if(File.Exists(ConfigDirectory))
+                string ConnectionStringFile =  AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
+                if(File.Exists(ConnectionStringFile))
                 {
                     RichTextBox1.AppendText("Şefim ürünleri alınıyor...");
 
-                    string connectionString = File.ReadAllText(ConfigDirectory);
+                    string connectionString = File.ReadAllText(ConnectionStringFile);
                     using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
 
@@ -500,12 +500,12 @@ namespace QrMenuEntegrasyon
         {
             try
             {
-                string ConfigDirectory = AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
-                if (File.Exists(ConfigDirectory))
+                string ConnectionStringFile = AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
+                if (File.Exists(ConnectionStringFile))
                 {
                     RichTextBox1.AppendText("Şefim ürünleri hazırlanıyor...");
 
-                    string connectionString = File.ReadAllText(ConfigDirectory);
+                    string connectionString = File.ReadAllText(ConnectionStringFile);
                     using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
                     SqlCommand cmd           = new SqlCommand(sefimQuery, conn);
@@ -554,12 +554,12 @@ namespace QrMenuEntegrasyon
         {
             try
             {
-                string ConfigDirectory = AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
-                if (File.Exists(ConfigDirectory))
+                string ConnectionStringFile = AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
+                if (File.Exists(ConnectionStringFile))
                 {
                     RichTextBox1.AppendText("Şefim ürünleri hazırlanıyor...");
 
-                    string connectionString = File.ReadAllText(ConfigDirectory);
+                    string connectionString = File.ReadAllText(ConnectionStringFile);
                     using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
 
@@ -697,8 +697,8 @@ namespace QrMenuEntegrasyon
             try
             {
                 EslestirmeTextBox.Text = "Eşleştirme listesi sunucuya gönderiliyor...";
-                var obj0       = new { ListView = DataGrid1.Items };
-                var JSONString = JsonConvert.SerializeObject(obj0, Newtonsoft.Json.Formatting.Indented);
+                var obj        = new { ListView = DataGrid1.Items };
+                var JSONString = JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.Indented);
 
                 if (token == null)
                 {
@@ -945,12 +945,12 @@ namespace QrMenuEntegrasyon
                     return;
                 }
 
-                string ConfigDirectory = AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
-                if (File.Exists(ConfigDirectory))
+                string ConnectionStringFile = AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
+                if (File.Exists(ConnectionStringFile))
                 {
                     TekLog.AppendText("Ürün aranıyor...");
 
-                    string connectionString = File.ReadAllText(ConfigDirectory);
+                    string connectionString = File.ReadAllText(ConnectionStringFile);
                     using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
 
@@ -1070,12 +1070,12 @@ namespace QrMenuEntegrasyon
         {
             try
             {
-                string ConfigDirectory = AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
-                if (File.Exists(ConfigDirectory))
+                string ConnectionStringFile = AppDomain.CurrentDomain.BaseDirectory + "connectionstring.txt";
+                if (File.Exists(ConnectionStringFile))
                 {
                     YeniTextBox.AppendText("Şefim ürünleri alınıyor...");
 
-                    string connectionString = File.ReadAllText(ConfigDirectory);
+                    string connectionString = File.ReadAllText(ConnectionStringFile);
                     using SqlConnection conn = new SqlConnection(connectionString);
                     await conn.OpenAsync();
 
